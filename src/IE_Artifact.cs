@@ -77,7 +77,7 @@ public class IE_Artifact : MonoBehaviour
 
     public void PVO_Stop()
     {
-        
+        go_Spotlight.SetActive(false);
     }
 
     public void PVO_Consume()
