@@ -48,9 +48,9 @@ public class GameTests
         Frames(120, true);
 
         GameObject effect = artifact._BoltPooler.l_PooledObjects.First(g => g.activeSelf);
-        Vector3 normal = (effect.transform.position - scene._EnemyHealth.transform.position).normalized;
-        Assert.Equal(1, (effect.transform.position - scene._EnemyHealth.transform.position).magnitude, 3);
-        Assert.Equal(1, Vector3.Dot(effect.transform.forward, normal), 3);
+        Vector3 offset = effect.transform.position - scene._EnemyHealth.transform.position;
+        Assert.Equal(1, offset.magnitude, 3);
+        Assert.Equal(1, Vector3.Dot(effect.transform.forward, offset.normalized), 3);
         Assert.NotEmpty(Object.FindObjectsOfType<AudioSource>());
         Assert.Equal(0, artifact._ExtraBolt1.TriggerCount + artifact._ExtraBolt2.TriggerCount + artifact._ExtraBolt3.TriggerCount + artifact._ExtraBolt4.TriggerCount);
 
