@@ -108,7 +108,7 @@ public class IE_WeaponBlowback : MonoBehaviour
         // stopped at.
         Quaternion q_DefRot = t_Target.localRotation;
 
-        Vector3 v3_GivenAngle = Vector3.zero;
+        Vector3 v3_GivenPos = Vector3.zero;
         Vector3 v3_TargetAngle = Vector3.zero;
 
         if (b_UsePositionBlowback)
@@ -116,14 +116,14 @@ public class IE_WeaponBlowback : MonoBehaviour
             #region POSITION DEFINING
             if (b_POS_RandomizeVector)
             {
-                v3_GivenAngle = new Vector3(
+                v3_GivenPos = new Vector3(
                 Random.Range(v3_POS_MIN_AddVector.x, v3_POS_MAX_AddVector.x),
                 Random.Range(v3_POS_MIN_AddVector.y, v3_POS_MAX_AddVector.y),
                 Random.Range(v3_POS_MIN_AddVector.z, v3_POS_MAX_AddVector.z));
             }
             else
             {
-                v3_GivenAngle = v3_POS_AdditionalVector;
+                v3_GivenPos = v3_POS_AdditionalVector;
             }
 
             if (b_POS_IncreasePower)
@@ -135,10 +135,10 @@ public class IE_WeaponBlowback : MonoBehaviour
                 {
                     f_POS_PowerStart += f_POS_PowerAcc;
                 }
-                v3_GivenAngle = v3_GivenAngle * f_POS_PowerStart;
+                v3_GivenPos = v3_GivenPos * f_POS_PowerStart;
             }
 
-            v3_GivenAngle = v3_GivenAngle * f_POS_UsedAimMultiplier;
+            v3_GivenPos = v3_GivenPos * f_POS_UsedAimMultiplier;
             #endregion
         }
 
@@ -182,7 +182,7 @@ public class IE_WeaponBlowback : MonoBehaviour
 
             if (b_UsePositionBlowback)
             {
-                t_Target.localPosition = Vector3.Lerp(Vector3.zero, v3_GivenAngle, fl_PosProcess);
+                t_Target.localPosition = Vector3.Lerp(Vector3.zero, v3_GivenPos, fl_PosProcess);
             }
 
             if (b_UseRotationBlowback)
@@ -217,7 +217,7 @@ public class IE_WeaponBlowback : MonoBehaviour
             fl_AngleProcess = 1.1f;
         }
 
-        v3_GivenAngle = v3_InitialPos;
+        v3_GivenPos = v3_InitialPos;
         q_TargetRot = Quaternion.Euler(v3_InitialRot);
 
         while (fl_PosProcess < 1f || fl_AngleProcess < 1f)
@@ -227,7 +227,7 @@ public class IE_WeaponBlowback : MonoBehaviour
 
             if (b_UsePositionBlowback)
             {
-                t_Target.localPosition = Vector3.Lerp(defPos_Current, v3_GivenAngle, fl_PosProcess);
+                t_Target.localPosition = Vector3.Lerp(defPos_Current, v3_GivenPos, fl_PosProcess);
             }
 
             if (b_UseRotationBlowback)
