@@ -37,7 +37,7 @@ public class ExampleScene
         _artifact._BoltPooler = go_Player.AddComponent<IE_ObjectPooler>();
         _artifact._BoltPooler.go_PooledObject = new GameObject("Hit Effect");
         _artifact._BoltPooler.go_PooledObject.SetActive(false);
-        _artifact.ac_Zaps = new[] { new AudioClip(), new AudioClip() };
+        _artifact.ac_Zaps = new[] { new AudioClip { length = 0.5f }, new AudioClip { length = 0.5f } };
         _artifact.f_TotalPower = 100;
         _artifact.f_ConsumptionSpeed = 20;
         _artifact.v2_Accuracy = new Vector2(0.02f, 0.02f);

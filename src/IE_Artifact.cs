@@ -144,12 +144,14 @@ public class IE_Artifact : MonoBehaviour
                     {
                         // + SFX (For testing)
                         GameObject _go = new GameObject();
-                        _go.transform.position = _ExtraBolt2.StartPosition;
+                        _go.transform.position = _ExtraBolt1.EndPosition;
                         AudioSource _as = _go.AddComponent<AudioSource>();
                         _as.loop = false;
                         _as.minDistance = 100f;
                         _as.spatialBlend = 1;
-                        _as.PlayOneShot(ac_Zaps[Random.Range(0, ac_Zaps.Length)]);
+                        AudioClip _clip = ac_Zaps[Random.Range(0, ac_Zaps.Length)];
+                        _as.PlayOneShot(_clip);
+                        Destroy(_go, _clip.length);
 
 
                         // Chains from bolt 1's end, so bolt 1's EndPosition must be set first.
@@ -178,12 +180,14 @@ public class IE_Artifact : MonoBehaviour
                     {
                         // + SFX (For testing)
                         GameObject _go = new GameObject();
-                        _go.transform.position = _ExtraBolt2.StartPosition;
+                        _go.transform.position = _ExtraBolt3.EndPosition;
                         AudioSource _as = _go.AddComponent<AudioSource>();
                         _as.minDistance = 100f;
                         _as.loop = false;
                         _as.spatialBlend = 1;
-                        _as.PlayOneShot(ac_Zaps[Random.Range(0, ac_Zaps.Length)]);
+                        AudioClip _clip = ac_Zaps[Random.Range(0, ac_Zaps.Length)];
+                        _as.PlayOneShot(_clip);
+                        Destroy(_go, _clip.length);
 
 
 

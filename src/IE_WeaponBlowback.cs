@@ -170,8 +170,8 @@ public class IE_WeaponBlowback : MonoBehaviour
             #endregion
         }
 
-        // Euler angles are in degrees.
-        Quaternion q_TargetRot = Quaternion.Euler(v3_TargetAngle);
+        // Euler angles are in degrees. The tilt is added to the resting rotation.
+        Quaternion q_TargetRot = Quaternion.Euler(v3_InitialRot + v3_TargetAngle);
 
         // Speeds are per second, so an in speed of 10 takes about 0.1 s. Each enabled channel
         // needs a positive speed, or its loop never ends.
@@ -182,7 +182,7 @@ public class IE_WeaponBlowback : MonoBehaviour
 
             if (b_UsePositionBlowback)
             {
-                t_Target.localPosition = Vector3.Lerp(Vector3.zero, v3_GivenPos, fl_PosProcess);
+                t_Target.localPosition = Vector3.Lerp(defPos_Current, v3_InitialPos + v3_GivenPos, fl_PosProcess);
             }
 
             if (b_UseRotationBlowback)

@@ -104,15 +104,21 @@ public class GameTests
     }
 
     [Fact]
-    public void AttackingKicksTheWeaponWhichEasesBackToRest()
+    public void AttackingKicksTheWeaponFromItsRestPoseWhichItEasesBackTo()
     {
+        Vector3 v3_RestPos = new Vector3(0.3f, -0.2f, 0.5f), v3_RestRot = new Vector3(0, 30, 0);
+        blowback.transform.localPosition = v3_RestPos;
+        blowback.transform.localEulerAngles = v3_RestRot;
         Frames(1, true);
-        Assert.True(blowback.transform.localPosition.z < 0);
-        Assert.NotEqual(Vector3.zero, blowback.transform.localEulerAngles);
+        Vector3 v3_Kick = blowback.transform.localPosition - v3_RestPos;
+        Assert.Equal(new Vector3(0, 0, v3_Kick.z), v3_Kick);
+        Assert.True(v3_Kick.z < 0);
+        Assert.Equal(30, blowback.transform.localEulerAngles.y, 2);
+        Assert.True(blowback.transform.localEulerAngles.x > 300);
 
         Frames(60, false);
-        Assert.Equal(Vector3.zero, blowback.transform.localPosition);
-        Assert.Equal(Vector3.zero, blowback.transform.localEulerAngles);
+        Assert.Equal(v3_RestPos, blowback.transform.localPosition);
+        Assert.Equal(v3_RestRot, blowback.transform.localEulerAngles);
     }
 
     [Fact]
@@ -130,7 +136,7 @@ public class GameTests
         Assert.Equal(-1, blowback.transform.localPosition.z, 4);
 
         blowback.PVO_Blowback();
-        Assert.Equal(-2, blowback.transform.localPosition.z, 4);
+        Assert.Equal(-2.5f, blowback.transform.localPosition.z, 4);
     }
 
     [Fact]

@@ -46,7 +46,11 @@ namespace UnityEngine
         public float GetFloat(string name) => floats.GetValueOrDefault(name);
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        // In seconds; the stand-in's own setter.
+        public float length;
+    }
 
     public class AudioSource : Component
     {

@@ -22,6 +22,10 @@ namespace UnityEngine
             return copy;
         }
 
+        // Only whole objects here: it leaves the scene at the end of the frame in which t seconds have
+        // passed.
+        public static void Destroy(Object obj, float t) => Engine.destroyAt[(GameObject)obj] = Engine.time + t;
+
         public static T[] FindObjectsOfType<T>() => Engine.gameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
@@ -109,14 +113,17 @@ namespace UnityEngine
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> added = new List<MonoBehaviour>(), behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly Dictionary<GameObject, float> destroyAt = new Dictionary<GameObject, float>();
         internal static int frameCount;
+        internal static float time;
 
         // One frame: Awake, then Start, for each new behaviour; Update for each active one; then the
-        // coroutines that yielded in an earlier frame resume.
+        // coroutines that yielded in an earlier frame resume; then the objects whose time is up leave.
         public static void RunFrame(float seconds)
         {
             frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
+            time += Time.deltaTime;
             MonoBehaviour[] fresh = added.ToArray();
             added.Clear();
             behaviours.AddRange(fresh);
@@ -130,6 +137,11 @@ namespace UnityEngine
             {
                 if (coroutine.frame < frameCount && coroutines.Contains(coroutine) && !coroutine.routine.MoveNext()) coroutines.Remove(coroutine);
             }
+            foreach (GameObject gameObject in destroyAt.Where(d => d.Value <= time).Select(d => d.Key).ToArray())
+            {
+                destroyAt.Remove(gameObject);
+                gameObjects.Remove(gameObject);
+            }
         }
 
         // Empties the scene, for tests.
@@ -139,6 +151,7 @@ namespace UnityEngine
             added.Clear();
             behaviours.Clear();
             coroutines.Clear();
+            destroyAt.Clear();
             Time.timeScale = 1;
             Input.SetMouseButton(0, false);
         }
